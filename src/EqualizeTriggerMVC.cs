@@ -1,0 +1,58 @@
+using UnityEngine;
+
+using TorvoNo;
+using TorvoNo.MVC;
+using TorvoNo.MVC.Action;
+
+
+/* ------------------------------ Mediator ------------------------------ */
+public class EqualizeTriggerMediator : Mediator
+{
+    public EqualizeTriggerMediator()
+    {
+    }
+
+    protected override void OnStart()
+    {
+        base.OnStart();
+    }
+
+    protected override void OnUpdate()
+    {
+        base.OnUpdate();
+    }
+}
+
+
+/* ------------------------------ View ------------------------------ */
+public class EqualizeTriggerView : View
+{
+    public GameObject LineEqualize = null;
+
+    protected override void InitMediator()
+    {
+        BindMediator(typeof(EqualizeTriggerMediator));
+    }
+
+    protected override void OnStart()
+    {
+        base.OnStart();
+    }
+
+    protected override void OnUpdate()
+    {
+        base.OnUpdate();
+    }
+
+  /// <summary>
+  /// Any collider entering fires the event; no tag or layer is checked.
+  /// </summary>
+  private void OnTriggerEnter(Collider other) {
+    if (null == LineEqualize) {
+      Debug.LogError("LineEqualize is null");
+      return;
+    }
+    // Sent to the equalizer object only, so only its object listener receives WayEnd.
+    DispatchObject(LineEqualize, WayEvent.WayEnd);
+  }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Listeners of MovingTypeChange expect a MovingType as the first parameter.
+/// </summary>
+public enum MovingTargetViewEvent {
+	MovingTypeChange,
+	FlyFinish,
+	ResponseNextRunway,
+}

@@ -1,0 +1,8 @@
+public enum MusicCommandEvent {
+    SetCurrentMusicPath,
+    SetCurrentMusicClip,
+    RequestCurrentMusic,
+    ResponseCurrentMusicPath,
+    RequestCurrentMusicClip,
+    ResponseCurrentMusicClip
+}

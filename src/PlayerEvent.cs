@@ -1,0 +1,7 @@
+/// <summary>
+/// ChangeColor carries a Color as its first parameter.
+/// </summary>
+public enum PlayerEvent {
+	Resume,
+	ChangeColor
+}

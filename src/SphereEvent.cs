@@ -1,0 +1,6 @@
+/// <summary>
+/// Single crash event key for spheres.
+/// </summary>
+public enum SphereEvent {
+	Crash
+}
