@@ -5,7 +5,7 @@ using DG.Tweening;
 
 using TorvoNo;
 using TorvoNo.MVC;
-using TorvoNo.MVC.Action;
+using Resdef = TorvoNo.Resdef;
 
 /* ------------------------------ Mediator ------------------------------ */
 public class CurtainMediator : Mediator {

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using TorvoNo;
 using TorvoNo.MVC;
-using TorvoNo.MVC.Action;
 
 
 /* ------------------------------ Mediator ------------------------------ */

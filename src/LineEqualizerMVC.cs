@@ -4,7 +4,6 @@ using UnityEngine;
 
 using TorvoNo;
 using TorvoNo.MVC;
-using TorvoNo.MVC.Action;
 
 
 /* ------------------------------ Mediator ------------------------------ */

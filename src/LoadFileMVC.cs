@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 using TorvoNo;
 using TorvoNo.MVC;
-using TorvoNo.MVC.Action;
+using Resdef = TorvoNo.Resdef;
 
 
 /* ------------------------------ Mediator ------------------------------ */

@@ -3,7 +3,7 @@ using UnityEngine;
 
 using TorvoNo;
 using TorvoNo.MVC;
-using TorvoNo.MVC.Action;
+using Resdef = TorvoNo.Resdef;
 
 
 /* ------------------------------ Mediator ------------------------------ */

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using TorvoNo.MVC;
-using TorvoNo.MVC.Action;
 
 
 /* ------------------------------ Mediator ------------------------------ */

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using DG.Tweening.Plugins.Options;
 /// <summary>
 /// Animator parameter names; must match the Animator Controller's parameter names exactly.
 /// </summary>

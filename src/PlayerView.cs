@@ -3,8 +3,6 @@ using TorvoNo;
 using TorvoNo.MVC;
 using TorvoNo.Resdef;
 using UnityEngine;
-using TappingTemplate;
-using TorvoNo.Plot.View;
 
 /// <summary>
 /// 玩家视图
@@ -258,7 +256,7 @@ public class PlayerView : View
         _interactiving = false;
         StopMoving();
         _playerState = PlayerState.Colide;
-        animator.SetInteger("animation", (int)AnimationType.HitWallRoll);
+        animator.SetInteger("animation", (int)PlayerAniType.ColideA);
         TouchMiss(go);
         // Invoke looks the method up by name, so renaming ResumeDelay silently breaks the restart
         // request.
@@ -273,7 +271,7 @@ public class PlayerView : View
         _interactiving = false;
         StopMoving();
         _playerState = PlayerState.Colide;
-        animator.SetInteger("animation", (int)AnimationType.Hit);
+        animator.SetInteger("animation", (int)PlayerAniType.ColideB);
         TouchMiss(go);
         Invoke("ResumeDelay", 3);
     }
@@ -290,7 +288,7 @@ public class PlayerView : View
         var des = transform.position + new Vector3(4, -10, 0);
         transform.DOMove(des, 3);
         _playerState = PlayerState.Colide;
-        animator.SetInteger("animation", (int)AnimationType.Fall);
+        animator.SetInteger("animation", (int)PlayerAniType.Fall);
         Invoke("ResumeDelay", 3);
     }
     void ResumeDelay()
@@ -319,7 +317,7 @@ public class PlayerView : View
     public void Run()
     {
         _playerState = PlayerState.Run;
-        animator.SetInteger("animation", (int)AnimationType.RunRight);
+        animator.SetInteger("animation", (int)PlayerAniType.Run);
     }
 
     /// <summary>
@@ -328,7 +326,7 @@ public class PlayerView : View
     public void Walk()
     {
         _playerState = PlayerState.Walk;
-        animator.SetInteger("animation", (int)AnimationType.Walk);
+        animator.SetInteger("animation", (int)PlayerAniType.Walk);
     }
 
     void Moving()
@@ -535,13 +533,13 @@ public class PlayerView : View
     void Jump()
     {
         _playerState = PlayerState.Jump;
-        animator.SetInteger("animation", (int)AnimationType.Jump);
+        animator.SetInteger("animation", (int)PlayerAniType.Jump);
     }
 
     void CrashWall(GameObject go)
     {
         _playerState = PlayerState.Crash;
-        animator.SetInteger("animation", (int)AnimationType.HitWall);
+        animator.SetInteger("animation", (int)PlayerAniType.CrashWall);
         DispatchObject(go, WallEvent.Crash);
     }
 
@@ -569,7 +567,7 @@ public class PlayerView : View
         _playerState = PlayerState.StandSlide;
         ShowSlide(true);
         ShowTrail(true, _slideTrailTime, _normalTrailYPos);
-        animator.SetInteger("animation", (int)AnimationType.SlideStand);
+        animator.SetInteger("animation", (int)PlayerAniType.StandSlide);
     }
 
     /// <summary>
@@ -600,7 +598,7 @@ public class PlayerView : View
         _playerState = PlayerState.KneeSlide;
         ShowSlide(true);
         ShowTrail(true, _slideTrailTime, _kneeTrailYPos);
-        animator.SetInteger("animation", (int)AnimationType.SlideKneel);
+        animator.SetInteger("animation", (int)PlayerAniType.KneeSlide);
     }
 
     /// <summary>
@@ -629,7 +627,7 @@ public class PlayerView : View
     void Fly()
     {
         _playerState = PlayerState.Fly;
-        animator.SetInteger("animation", (int)AnimationType.BigJump);
+        animator.SetInteger("animation", (int)PlayerAniType.Fly);
         transform.rotation = _initRotation;
         transform.Rotate(new Vector3(20,0,0));
         ShowWings(true);
@@ -643,7 +641,7 @@ public class PlayerView : View
     void MidFly()
     {
         _playerState = PlayerState.MidFly;
-        animator.SetInteger("animation", (int)AnimationType.BigJump);
+        animator.SetInteger("animation", (int)PlayerAniType.Fly);
         transform.rotation = _initRotation;
         // Moves 1.2 forward and up by the mid-fly height over 0.3 seconds; the follow offset is
         // only changed when the tween ends, to avoid a jump mid tween.

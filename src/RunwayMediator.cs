@@ -2,7 +2,6 @@ using TorvoNo;
 using TorvoNo.MVC;
 using TorvoNo.Resdef;
 using UnityEngine;
-using TappingTemplate;
 
 /// <summary>
 /// 跑道调停者

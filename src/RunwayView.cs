@@ -3,8 +3,6 @@ using TorvoNo;
 using TorvoNo.MVC;
 using TorvoNo.Resdef;
 using UnityEngine;
-using TappingTemplate;
-using TorvoNo.Plot.View;
 
 /// <summary>
 /// 跑道视图
@@ -55,7 +53,7 @@ public class RunwayView : View
         }
     }
 
-    public void InitRunway(TappingTemplate.RunwayData data)
+    public void InitRunway(RunwayData data)
     {
         if (null == _gameSceneObjects || null == Runway || null == WayBeginPoint || null == WayEndTrigger)
         {

@@ -1,7 +1,6 @@
 using TorvoNo;
 using TorvoNo.MVC;
 using UnityEngine;
-using TappingTemplate;
 
 /// <summary>
 /// 球体调停者

@@ -1,4 +1,3 @@
-using TorvoNo.DataConfig;
 using TorvoNo.MVC;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-using TorvoNo.Resdef.Audio;
+using static TorvoNo.Resdef.Audio;
 using UnityEngine;
 
 namespace TorvoNo
