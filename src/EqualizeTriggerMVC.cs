@@ -36,6 +36,9 @@ public class EqualizeTriggerView : View
     protected override void OnStart()
     {
         base.OnStart();
+        // A runway prefab can't hold the scene's equalizer, so it is taken from GameSceneObjects.
+        GameObject go = GameObject.FindWithTag("SceneObjects");
+        if (null != go) LineEqualize = go.GetComponent<GameSceneObjects>().Equalizer;
     }
 
     protected override void OnUpdate()

@@ -48,7 +48,7 @@ namespace UnityEngine
         internal static bool MouseHeld => _wasHeld;
         internal static bool InGui { get; private set; }
 
-        internal static IEnumerable<GameObject> Objects => _objects.Where(go => !go.destroyed);
+        public static IEnumerable<GameObject> Objects => _objects.Where(go => !go.destroyed);
 
         public static void AddAsset(string path, Object asset) => _assets[path] = asset;
 
