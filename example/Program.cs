@@ -15,6 +15,8 @@ namespace Example
             Directory.CreateDirectory(LoadFile.GetRootPath());
             Scenes.Setup();
             UnityEngine.SceneManagement.SceneManager.LoadScene("Start");
+            // The load happens at the end of the first frame; the second runs the scene's Starts.
+            Host.Frame();
             Host.Frame();
             Console.WriteLine("commands: list | click LABEL | tap | press | release | wait SECONDS");
             string line;

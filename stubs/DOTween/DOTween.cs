@@ -51,7 +51,8 @@ namespace DG.Tweening
                     continue;
                 }
                 tween.elapsed += delta;
-                float t = tween.duration <= 0 ? 1 : Math.Min(tween.elapsed / tween.duration, 1);
+                // Frames are fixed steps, so a sum of them within a hair of the duration is the end.
+                float t = tween.elapsed >= tween.duration - 1e-4f ? 1 : tween.elapsed / tween.duration;
                 tween.apply(t);
                 if (t >= 1)
                 {

@@ -501,7 +501,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField));
-                    if (engine || (serialized && !f.IsInitOnly && !f.IsNotSerialized))
+                    if (engine || (serialized && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute))))
                     {
                         f.SetValue(to, Remap(f.GetValue(from), map));
                     }
