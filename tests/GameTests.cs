@@ -234,5 +234,74 @@ namespace Tests
             Assert.Equal(60, low.GoodTrigger.transform.position.x);
             Assert.Equal(65.5f, low.EndTrigger.transform.position.x);
         }
+
+        [Fact]
+        public void TheWindowEmptiesItsNextSlotWhenNoRunwayFollows()
+        {
+            StartCourse();
+            Model.GetSingleton<RunwayModel>().RunwayList.RemoveAt(3);
+            Assert.True(Play.Until(() => Centres().First() > 2, 40));
+            Assert.Equal(new[] { 67.5f, 120 }, Centres());
+            Assert.True(Play.Until(() => Play.Logged("next runway is null"), 20));
+            Assert.Equal(new[] { 120f }, Centres());
+        }
+
+        [Fact]
+        public void TheCameraPathReportsEachItemItLeavesAndPinsToTheLast()
+        {
+            Play.Setup();
+            GameObject go = new GameObject("Camera");
+            CameraPath path = new CameraPath { Transform = go.transform, Camera = go.AddComponent<Camera>() };
+            List<int> reached = new List<int>();
+            path.CameraPointReachEvent += reached.Add;
+            path.InitPath(new[] { 0f, 10, 20 }.Select(x => new CameraPathItem
+            {
+                Position = new Vector3(x, 0, 0), Rotation = Quaternion.identity, MovingTime = x < 20 ? 0.1f : 1, FieldOfView = x + 10,
+            }).ToArray());
+            path.Moving(Vector3.zero);
+            path.Moving(Vector3.zero);
+            Assert.Equal(2, go.transform.position.x, 3);
+            Assert.Equal(12, path.Camera.fieldOfView, 3);
+            for (int i = 0; i < 4; i++) path.Moving(Vector3.zero);
+            Assert.Equal(new[] { 1 }, reached);
+            Assert.Equal(10, go.transform.position.x, 3);
+            for (int i = 0; i < 5; i++) path.Moving(Vector3.zero);
+            Assert.Equal(new[] { 1, 2 }, reached);
+            Assert.Equal(30, path.Camera.fieldOfView);
+            path.Moving(new Vector3(1, 0, 0));
+            path.Moving(new Vector3(1, 0, 0));
+            Assert.Equal(new Vector3(22, 0, 0), go.transform.position);
+            Assert.Equal(new[] { 1, 2 }, reached);
+        }
+
+        [Fact]
+        public void ResumeWaitsForATapAheadWhoseTapBeforeIsBehind()
+        {
+            Play.Setup();
+            Scenes.Contex<GameContex>();
+            MovingTargetView target = new GameObject("Target").AddComponent<MovingTargetView>();
+            int resumes = 0;
+            new GameObject("Probe").AddComponent<ProbeView>().GetComponent<Mediator>().AddListener(PlayerEvent.Resume, p => resumes++);
+            Host.Frame();
+            RunwayData data = Way(1, 0, 20, Tap(TappingType.Parapet, 6), Tap(TappingType.Wall, 9.5f), Tap(TappingType.WayEnd, 12));
+
+            // Walking at 1 from x = 5, the tap at 9.5 counts once the tap at 6 is behind.
+            target.transform.position = new Vector3(5, 0, 0);
+            target.CheckResume(data);
+            Host.Run(1.3f);
+            Assert.Equal(0, resumes);
+            Host.Run(0.5f);
+            Assert.Equal(1, resumes);
+
+            // The last tap never counts.
+            target.transform.position = new Vector3(8, 0, 0);
+            target.CheckResume(data);
+            Host.Run(2);
+            Assert.Equal(1, resumes);
+
+            target.CheckResume(null);
+            Host.Run(0.6f);
+            Assert.Equal(2, resumes);
+        }
     }
 }
