@@ -95,7 +95,7 @@ namespace Tests
         {
             OpenFolder();
             Assert.True(Scenes.Click("a.mp3"));
-            Assert.True(Play.Until(() => Host.CurrentScene == "Game", 10));
+            Assert.True(Play.UntilThreadDone(() => Host.CurrentScene == "Game"));
             RunwayData head = Model.GetSingleton<RunwayModel>().RunwayList[0];
             Assert.Equal(RunwayType.Head, head.RunwayType);
             Assert.Equal(3, Model.GetSingleton<MusicModel>().CurrentAudioClip.length, 1);
@@ -119,7 +119,7 @@ namespace Tests
             Assert.True(Scenes.Click("Default Songs"));
             Host.Run(0.5f);
             Assert.True(Scenes.Click("Alone"));
-            Assert.True(Play.Until(() => Host.CurrentScene == "Game", 10));
+            Assert.True(Play.UntilThreadDone(() => Host.CurrentScene == "Game"));
             // The placeholder songs are silent, so only the head is built.
             Assert.Single(Model.GetSingleton<RunwayModel>().RunwayList);
         }

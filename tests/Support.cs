@@ -56,6 +56,17 @@ namespace Tests
 
         public static GameObject Named(string name) => Host.Objects.FirstOrDefault(go => go.name == name);
 
+        /// <summary>Runs frames until the condition holds, for work on another thread: at most 30 s of real time.</summary>
+        public static bool UntilThreadDone(System.Func<bool> condition)
+        {
+            return System.Threading.SpinWait.SpinUntil(() =>
+            {
+                Host.Frame();
+                System.Threading.Thread.Sleep(1);
+                return condition();
+            }, 30000);
+        }
+
         /// <summary>Runs frames until the condition holds, at most that much game time.</summary>
         public static bool Until(System.Func<bool> condition, float seconds)
         {
