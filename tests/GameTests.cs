@@ -25,16 +25,6 @@ namespace Tests
             return data;
         }
 
-        /// <summary>Clicks every 128 frames: music whose spectrum is full in every bin.</summary>
-        static AudioClip Music(float seconds)
-        {
-            float[] data = new float[(int)(seconds * 44100)];
-            for (int i = 0; i < data.Length; i += 128) data[i] = 64;
-            AudioClip clip = AudioClip.Create("music", data.Length, 1, 44100, false);
-            clip.SetData(data, 0);
-            return clip;
-        }
-
         void StartCourse(float musicSeconds = 60, TappingMode wayEndMode = TappingMode.Single, params TappingData[] firstTaps)
         {
             Play.Setup();
@@ -46,7 +36,7 @@ namespace Tests
                 Tap(TappingType.MidTrack, 80, 4), Tap(TappingType.HighTrack, 92, 4), Tap(TappingType.WayEnd, 104, 0, wayEndMode) }));
             model.AddRunwayData(Way(2, 110, 20, Tap(TappingType.Parapet, 120), Tap(TappingType.WayEnd, 129)));
             model.AddRunwayData(Way(3, 135, 50, Tap(TappingType.Sphere, 150), Tap(TappingType.WayEnd, 184)));
-            Model.GetSingleton<MusicModel>().CurrentAudioClip = Music(musicSeconds);
+            Model.GetSingleton<MusicModel>().CurrentAudioClip = Play.Clicks("music", musicSeconds);
             Play.Load("Game");
             _target = Play.Named("MovingTarget");
             _horse = Play.Named("Horse");

@@ -115,12 +115,7 @@ namespace Tests
         public void LineVisualizerLaysOutItsLinesAndMovesWithTheSpectrum()
         {
             float quiet = PointHeight(AudioClip.Create("Alone", 44100, 1, 44100, false));
-            // Clicks every 128 frames give every bin of the 64 the same full magnitude.
-            float[] clicks = new float[44100];
-            for (int i = 0; i < clicks.Length; i += 128) clicks[i] = 64;
-            AudioClip loudClip = AudioClip.Create("Alone", clicks.Length, 1, 44100, false);
-            loudClip.SetData(clicks, 0);
-            float loud = PointHeight(loudClip);
+            float loud = PointHeight(Play.Clicks("Alone", 1));
             Assert.True(loud > quiet + 0.5f, $"loud {loud} quiet {quiet}");
         }
 

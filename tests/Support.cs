@@ -25,6 +25,16 @@ namespace Tests
 
         public static string Data(string name) => Path.Combine(System.AppContext.BaseDirectory, "data", name);
 
+        /// <summary>Clicks every 128 frames: a clip whose spectrum is full in every one of 64 bins.</summary>
+        public static AudioClip Clicks(string name, float seconds)
+        {
+            float[] data = new float[(int)(seconds * 44100)];
+            for (int i = 0; i < data.Length; i += 128) data[i] = 64;
+            AudioClip clip = AudioClip.Create(name, data.Length, 1, 44100, false);
+            clip.SetData(data, 0);
+            return clip;
+        }
+
         public static void Setup()
         {
             Scenes.Setup();
