@@ -385,16 +385,17 @@ namespace UnityEngine
         {
             List<BoxCollider> colliders = _objects.Where(go => !go.destroyed && go.activeInHierarchy)
                 .SelectMany(go => go.components.OfType<BoxCollider>()).Where(c => c.enabled).ToList();
+            bool[] bodies = colliders.Select(c => c.GetComponent<Rigidbody>() != null).ToArray();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
             {
                 BoxCollider a = colliders[i];
-                if (a.GetComponent<Rigidbody>() == null) continue;
+                if (!bodies[i]) continue;
                 for (int j = 0; j < colliders.Count; j++)
                 {
                     BoxCollider b = colliders[j];
                     // A pair of two Rigidbody objects is looked at once, from the first of them.
-                    if (a.gameObject == b.gameObject || (j < i && b.GetComponent<Rigidbody>() != null)
+                    if (a.gameObject == b.gameObject || (j < i && bodies[j])
                         || !(a.isTrigger || b.isTrigger) || !a.Overlaps(b)) continue;
                     if (now.Add((a, b)) && !_overlaps.Contains((a, b)))
                     {
