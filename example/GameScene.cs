@@ -100,8 +100,6 @@ namespace Example
             }
             line.MeshLines = Prefabs.Child(go, "MeshLines");
             line.Material = Prefabs.Plain;
-            // Rest height between MinHeight and MaxHeight, so the points have room to move.
-            line.StartPos = new Vector3(1.2f, 0.85f, -3.05f);
             LineEqualizerView view = go.AddComponent<LineEqualizerView>();
             view.InitPos = TargetStart - new Vector3(2, 0, 0);
             view.EqualizerFly = Prefabs.Child(go, "EqualizerFly").AddComponent<ParticleSystem>();

@@ -111,7 +111,15 @@ namespace Example
             if (button == null) return false;
             Host.PointerOverUI = true;
             Host.SetMouseButton(true);
-            button.onClick.Invoke();
+            // As Unity's event system does, an exception in a click handler is logged and play goes on.
+            try
+            {
+                button.onClick.Invoke();
+            }
+            catch (System.Exception e)
+            {
+                Debug.LogError(e.ToString());
+            }
             Host.Frame();
             Host.SetMouseButton(false);
             Host.PointerOverUI = false;

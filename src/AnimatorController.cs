@@ -18,9 +18,9 @@ public class AnimatorController : MonoBehaviour {
         char[] separators = { ',', ';' };
         string[] param = parameter.Split(separators);
         string key = param[0];
-        // The number is parsed with the current culture, and a decimal comma would be split off as
-        // a separator.
-        float value = (float)System.Convert.ToDouble(param[1]);
+        // The number always takes a dot as its decimal mark, whatever the device's culture; a
+        // decimal comma would be split off as a separator.
+        float value = (float)System.Convert.ToDouble(param[1], System.Globalization.CultureInfo.InvariantCulture);
 
         Debug.Log(key + " " + value);
 

@@ -14,7 +14,7 @@ public class ExampleWheelController : MonoBehaviour
         m_Rigidbody.maxAngularVelocity = 100f;
     }
 
-    void Update()
+    void FixedUpdate()
     {
         // Wheel controls
 

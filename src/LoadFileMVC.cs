@@ -61,6 +61,14 @@ public class LoadFileView : View
       return;
     }
 
+    DirectoryInfo[] dirInfo;
+    FileInfo[] fileInfo;
+    bool flag = LoadFile.GetFile(path, out dirInfo, out fileInfo);
+    // On a failed read the old list stays and the path is not pushed.
+    if (!flag) {
+      return;
+    }
+
     // Earlier items go back to the pool before the new listing is built.
     foreach (var item in _menuItems)
     {
@@ -69,14 +77,6 @@ public class LoadFileView : View
     _menuItems.Clear();
 
     Debug.Log("InitContent");
-
-    DirectoryInfo[] dirInfo;
-    FileInfo[] fileInfo;
-    bool flag = LoadFile.GetFile(path, out dirInfo, out fileInfo);
-    // On a failed read the old list is already gone and the path is not pushed.
-    if (!flag) {
-      return;
-    }
 
     _paths.Add(path);
     

@@ -80,7 +80,8 @@ public class PlayerView : View
 
     /// <summary>
     /// Following runs in the physics step so trigger callbacks see a position in step with the
-    /// target; a crash or fall clears _moving so tweens can move the horse freely.
+    /// target; a crash, a fall or a mid fly's lift and landing clear _moving so tweens can move the
+    /// horse freely.
     /// </summary>
     void FixedUpdate()
     {
@@ -607,7 +608,7 @@ public class PlayerView : View
     void KneeSlideColide()
     {
         ShowSlide(false);
-        ShowTrail(false, _slideTrailTime, _normalTrailYPos);
+        ShowTrail(false, _slideTrailTime, _kneeTrailYPos);
     }
 
     /// <summary>
@@ -618,7 +619,7 @@ public class PlayerView : View
         _playerState = PlayerState.Run;
         Run();
         ShowSlide(false);
-        ShowTrail(false, _slideTrailTime, _normalTrailYPos);
+        ShowTrail(false, _slideTrailTime, _kneeTrailYPos);
     }
 
     /// <summary>
@@ -643,10 +644,11 @@ public class PlayerView : View
         _playerState = PlayerState.MidFly;
         animator.SetInteger("animation", (int)PlayerAniType.Fly);
         transform.rotation = _initRotation;
-        // Moves 1.2 forward and up by the mid-fly height over 0.3 seconds; the follow offset is
-        // only changed when the tween ends, to avoid a jump mid tween.
+        // Moves 1.2 forward and up by the mid-fly height over 0.3 seconds with following paused;
+        // the follow offset is only changed when the tween ends, to avoid a jump mid tween.
         var des = transform.position + new Vector3(1.2f, 0f, 0f);
         des+= _midflyHeight;
+        StopMoving();
         transform.DOMove(des, _flyTrailTime).OnComplete(MidFlyTweenComplete);
         transform.DORotate(new Vector3(40, 90, 0), _flyTrailTime);
         ShowWings(true);
@@ -657,10 +659,14 @@ public class PlayerView : View
     void MidFlyTweenComplete()
     {
         // Applies the lift only once: if the offset already differs from the baseline, it is left
-        // alone.
+        // alone. Following resumes unless the horse crashed during the lift.
         if (_runningPosOffset1 == _runningPosOffsetInit)
         {
             _runningPosOffset1 -= _midflyHeight;
+        }
+        if (_playerState != PlayerState.Colide)
+        {
+            StartMoving();
         }
     }
 
@@ -679,14 +685,18 @@ public class PlayerView : View
     }
 
     /// <summary>
-    /// Runs after the landing tween and restores the follow offset to the baseline height,
-    /// mirroring MidFlyTweenComplete.
+    /// Runs after the landing tween, restores the follow offset to the baseline height and
+    /// resumes following unless the horse crashed, mirroring MidFlyTweenComplete.
     /// </summary>
     void OnTweenFinish()
     {
         if (_runningPosOffset1 != _runningPosOffsetInit)
         {
             _runningPosOffset1 += _midflyHeight;
+        }
+        if (_playerState != PlayerState.Colide)
+        {
+            StartMoving();
         }
     }
 
@@ -717,10 +727,11 @@ public class PlayerView : View
         ShowTrail(false, _slideTrailTime, _normalTrailYPos);
         _playerState = PlayerState.Run;
         transform.DORotateQuaternion(_initRotation, _flyTrailTime);
-        // Lands 1.2 forward and back down over 0.3 seconds; the follow offset is reset only once
-        // this tween completes.
+        // Lands 1.2 forward and back down over 0.3 seconds with following paused; the follow
+        // offset is reset only once this tween completes.
         var des = transform.position + new Vector3(1.2f, 0f, 0f);
         des -= _midflyHeight;
+        StopMoving();
         transform.DOMove(des, _flyTrailTime).OnComplete(OnTweenFinish);
         Run();
     }

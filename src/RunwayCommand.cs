@@ -25,7 +25,7 @@ public class RunwayCommand : Command {
         if (runwayModel == null)
         {
             Debug.LogError("runwayModel is null");
-            DispatchMediator(RunwayCommandEvent.ResponseNextRunway, null);
+            DispatchMediator(RunwayViewEvent.ResponseNextRunway, null);
             return;
         }
 

@@ -172,6 +172,34 @@ namespace Tests
             Assert.True(Play.Until(() => Animation == (int)PlayerAniType.Run, 5));
         }
 
+        class HeightProbe : MonoBehaviour
+        {
+            public Transform Horse;
+            public float Y;
+
+            // Made after the horse, so it sees the height that the physics step works with.
+            void FixedUpdate() => Y = Horse.position.y;
+        }
+
+        [Fact]
+        public void TheMidFlyLiftAndLandingHoldThroughThePhysicsSteps()
+        {
+            StartCourse();
+            HeightProbe probe = new GameObject("Probe").AddComponent<HeightProbe>();
+            probe.Horse = _horse.transform;
+            RunTo(80.2f);
+            float ground = _horse.transform.position.y;
+            Host.SetMouseButton(true);
+            Host.Run(0.24f);
+            Assert.InRange(probe.Y, ground + 0.4f, ground + 0.79f);
+            Assert.True(Play.Until(() => Animation == (int)PlayerAniType.Run, 10));
+            Host.Run(0.24f);
+            Assert.InRange(probe.Y, ground + 0.01f, ground + 0.4f);
+            Host.SetMouseButton(false);
+            Host.Run(0.5f);
+            Assert.Equal(ground, _horse.transform.position.y, 3);
+        }
+
         [Fact]
         public void TheEqualizerFollowsDancesLeavesAndComesBack()
         {
@@ -185,7 +213,7 @@ namespace Tests
             Assert.Equal(offset, equalizer.transform.position.x - _target.transform.position.x, 3);
             Assert.Equal(point, line.PointObjects[1].transform.localPosition);
             Host.Run(2);
-            Assert.True(line.PointObjects[1].transform.localPosition.y > 1.4f);
+            Assert.True(line.PointObjects[1].transform.localPosition.y > point.y + 0.5f);
             Assert.True(Play.Until(() => !fly.activeSelf, 30));
             Assert.True(_target.transform.position.x > 104.5f);
             Assert.True(Play.Until(() => fly.activeSelf, 5));

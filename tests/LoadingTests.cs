@@ -48,14 +48,18 @@ namespace Tests
 
         static RunwayModel Analyse(AudioClip clip)
         {
+            return Analyse(clip, new AudioAnalysis());
+        }
+
+        static RunwayModel Analyse(AudioClip clip, AudioAnalysis analysis)
+        {
             RunwayModel model = new RunwayModel();
-            using (ManualResetEvent done = new ManualResetEvent(false))
-            {
-                AudioAnalysis analysis = new AudioAnalysis { Clip = clip, Runway = model };
-                analysis.AnalysisCompleteEvent += () => done.Set();
-                Assert.True(analysis.StartAnalysis());
-                Assert.True(done.WaitOne(30000));
-            }
+            ManualResetEvent done = new ManualResetEvent(false);
+            analysis.Clip = clip;
+            analysis.Runway = model;
+            analysis.AnalysisCompleteEvent += () => done.Set();
+            Assert.True(analysis.StartAnalysis());
+            Assert.True(done.WaitOne(30000));
             return model;
         }
 
@@ -81,9 +85,25 @@ namespace Tests
         }
 
         [Fact]
-        public void ASilentClipGivesOnlyTheHead()
+        public void AOneTapRunwayHandsItsTapToTheFrontOfTheNext()
         {
-            Assert.Single(Analyse(AudioClip.Create("silence", 44100 * 10, 2, 44100, false)).RunwayList);
+            // Beats 30 s apart make runways of one tap each, so each is merged into the next.
+            List<RunwayData> runways = Analyse(Beats(100, new[] { 5f, 35, 65, 95 })).RunwayList;
+            Assert.Equal(3, runways.Count);
+            // Runway 1 begins just before the merged beat at 5 s, which is then taken off its
+            // front, and ends at its own beat at 35 s.
+            Assert.InRange(runways[1].Distance, 5 * 4 + 14 - 1, 5.2f * 4 + 14 - 1);
+            TappingData end = Assert.Single(runways[1].TappingDatas);
+            Assert.InRange(end.Distance, 35 * 4 + 14, 35.2f * 4 + 14);
+            Assert.Equal(end.Distance, runways[1].Distance + runways[1].Size, 3);
+        }
+
+        [Fact]
+        public void ASilentClipGivesOnlyTheHeadEvenAfterALoudOne()
+        {
+            AudioAnalysis analysis = new AudioAnalysis();
+            Assert.True(Analyse(Beats(30, Enumerable.Range(1, 14).Select(i => i * 2f)), analysis).RunwayList.Count >= 2);
+            Assert.Single(Analyse(AudioClip.Create("silence", 44100 * 10, 2, 44100, false), analysis).RunwayList);
         }
 
         [Fact]

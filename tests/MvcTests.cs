@@ -52,12 +52,17 @@ namespace Tests
         {
             MakeContex(false);
             Mediator mediator = MakeView("v").GetComponent<Mediator>();
-            Action.Do first = p => _calls.Add("first");
+            Action.Do first = null;
+            // The first listener removes itself while its key is being dispatched.
+            first = p =>
+            {
+                _calls.Add("first");
+                mediator.RemoveListener("key", first);
+            };
             mediator.AddListener("key", first);
             mediator.AddListener("key", p => _calls.Add("second"));
             Command command = new Command(_contex);
             command.DispatchMediator("key");
-            mediator.RemoveListener("key", first);
             command.DispatchMediator("key");
             Assert.Equal(new[] { "first", "second", "second" }, _calls);
         }

@@ -1,6 +1,6 @@
 using System;
+using System.Globalization;
 using System.Linq;
-using System.Threading;
 using TorvoNo;
 using TorvoNo.DoTween;
 using UnityEngine;
@@ -44,8 +44,10 @@ namespace Tests
             Assert.Equal(1, sound.volume);
             AudioManager.PauseMusic(ClipType.Trip, true);
             Assert.False(music.isPlaying);
+            Assert.NotSame(music, AudioManager.PlayMusic(ClipType.Alone));
             AudioManager.PauseMusic(ClipType.Trip, false);
             Assert.True(music.isPlaying);
+            Assert.Equal("Trip", music.clip.name);
             AudioManager.PlaySoundAtPoint(ClipType.Silver, new Vector3(1, 2, 3));
             Assert.NotNull(Host.Objects.FirstOrDefault(go => go.transform.position == new Vector3(1, 2, 3) && go.GetComponent<AudioSource>() != null));
             Host.Run(1.1f);
@@ -67,12 +69,13 @@ namespace Tests
         }
 
         [Fact]
-        public void MuteTakesHoldOnlyOnceAKindHasASource()
+        public void MuteHoldsBeforeAndAfterAKindHasASource()
         {
             AudioManager.Instance.Init();
             AudioManager.SetMusicMute(true);
+            Assert.Null(AudioManager.PlayMusic(ClipType.Alone));
+            AudioManager.SetMusicMute(false);
             AudioSource music = AudioManager.PlayMusic(ClipType.Alone);
-            Assert.NotNull(music);
             AudioManager.SetMusicMute(true);
             Assert.True(music.mute);
             Assert.Null(AudioManager.PlayMusic(ClipType.Trip));
@@ -129,10 +132,11 @@ namespace Tests
             TorvoNo.SceneManager.LoadScene((TorvoNo.Resdef.Scene.Type)(-1));
             Host.Frame();
             Assert.Equal("Loading", Host.CurrentScene);
-            TorvoNo.SceneManager.Instance.Mode = TorvoNo.Resdef.Scene.Mode.Normal;
             TorvoNo.SceneManager.LoadNext();
             Host.Frame();
-            Assert.Equal("Start", Host.CurrentScene);
+            Assert.Equal("Game", Host.CurrentScene);
+            // A new mode starts again from its first scene, so the next one is Loading.
+            TorvoNo.SceneManager.Instance.Mode = TorvoNo.Resdef.Scene.Mode.Normal;
             TorvoNo.SceneManager.LoadNext();
             Host.Frame();
             Assert.Equal("Loading", Host.CurrentScene);
@@ -144,7 +148,20 @@ namespace Tests
             GameObject go = new GameObject("Controller");
             AnimatorController controller = go.AddComponent<AnimatorController>();
             controller.animators = new[] { new GameObject("A").AddComponent<Animator>(), new GameObject("B").AddComponent<Animator>() };
-            controller.SetFloat("speed,1.5");
+            // A device whose culture writes a decimal comma still reads the dot.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            CultureInfo.CurrentCulture = comma;
+            try
+            {
+                controller.SetFloat("speed,1.5");
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
             controller.SetInt("level;3");
             controller.SetBool("on,True");
             controller.SetTrigger("jump");
@@ -217,7 +234,9 @@ namespace Tests
             Assert.True(doomed != null);
             Host.Run(0.1f);
             Assert.True(doomed == null);
-            Assert.True(SpinWait.SpinUntil(() => !hidden.activeSelf, 2000));
+            // The time is in seconds, and the hide is done on the main thread.
+            Assert.True(hidden.activeSelf);
+            Assert.True(Play.UntilThreadDone(() => !hidden.activeSelf));
         }
 
         [Fact]

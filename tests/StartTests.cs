@@ -45,6 +45,10 @@ namespace Tests
             Assert.True(Scenes.Click(_name));
             Assert.Equal(new[] { "..", "Album", "Back", "a.mp3" }, Scenes.Labels().OrderBy(l => l, StringComparer.Ordinal));
             Assert.Equal(3 * 100 - 600, Play.Named("Content").GetComponent<RectTransform>().sizeDelta.y);
+            // A folder that can no longer be read leaves the listing as it was.
+            Directory.Delete(Path.Combine(_folder, "Album"));
+            Assert.True(Scenes.Click("Album"));
+            Assert.Equal(new[] { "..", "Album", "Back", "a.mp3" }, Scenes.Labels().OrderBy(l => l, StringComparer.Ordinal));
             Assert.True(Scenes.Click(".."));
             Assert.Contains(_name, Scenes.Labels());
             Assert.DoesNotContain("..", Scenes.Labels());

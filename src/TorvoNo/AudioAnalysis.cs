@@ -77,6 +77,9 @@ namespace TorvoNo
                 Debug.Log("Load clip error");
                 return false;
             }
+            // A new analysis starts from empty lists, so nothing of an earlier clip is mixed in.
+            _datas.Clear();
+            _tappingData.Clear();
             StartThread();
             return true;
         }
@@ -509,7 +512,7 @@ namespace TorvoNo
                 {
                     if (index < runwayCount - 1)
                     {
-                        Runway.RunwayList[index + 1].TappingDatas.Add(Runway.RunwayList[index].TappingDatas[0]);
+                        Runway.RunwayList[index + 1].TappingDatas.Insert(0, Runway.RunwayList[index].TappingDatas[0]);
                         Runway.RunwayList[index + 1].Distance = Runway.RunwayList[index].TappingDatas[0].Distance - _wayBeginPointOffset;
                         Runway.RunwayList[index + 1].Size = Runway.RunwayList[index+1].TappingDatas[Runway.RunwayList[index + 1].TappingDatas.Count - 1]
                                                                 .Distance - Runway.RunwayList[index+1].Distance;
@@ -666,6 +669,7 @@ namespace TorvoNo
                             data.TappingType = TappingType.Sphere;
                         }
                     }
+                    index++;
                 }
             }
             //把连续的弹簧 开始和结尾删除 留一个
@@ -680,7 +684,7 @@ namespace TorvoNo
                 // Only for segments with at least 5 taps. Each pass looks at index 2 again and
                 // folds it into tap 1 as a Series hold, with at most two passes. It stops at the
                 // first Series tap.
-                for (int i = 2; i < len;i=2, len--,i++)
+                for (int i = 2; i < len;i=2, len--)
                 {
                     if (node.TappingDatas[i].TappingMode == TappingMode.Series)
                     {

@@ -21,6 +21,7 @@ namespace TorvoNo
 
         private readonly List<AudioSource> _musicList = new List<AudioSource>();
         private readonly List<AudioSource> _soundList = new List<AudioSource>();
+        private readonly HashSet<AudioSource> _pausedSet = new HashSet<AudioSource>();
 
         private static readonly object Syslock = new object();
 
@@ -61,8 +62,8 @@ namespace TorvoNo
         }
 
         /// <summary>
-        /// The stored mute flag is updated only when the pool has at least one source. With an
-        /// empty pool, later Play calls are not blocked.
+        /// The stored mute flag is updated even when the pool has no source yet, so later Play
+        /// calls are blocked.
         /// </summary>
         private static void SetMute(AudioType audioType, bool mute)
         {
@@ -72,15 +73,15 @@ namespace TorvoNo
                 if (audio != null)
                 {
                     audio.mute = mute;
-                    if (audioType == AudioType.Music)
-                    {
-                        Instance.MusicMute = mute;
-                    }
-                    else if (audioType == AudioType.Sound)
-                    {
-                        Instance.SoundMute = mute;
-                    }
                 }
+            }
+            if (audioType == AudioType.Music)
+            {
+                Instance.MusicMute = mute;
+            }
+            else if (audioType == AudioType.Sound)
+            {
+                Instance.SoundMute = mute;
             }
         }
 
@@ -99,9 +100,8 @@ namespace TorvoNo
             var audioList = GetAudioList(audioType);
             foreach (var audioSource in audioList)
             {
-                // Matches by clip name, returns the first match, and assumes every pooled source
-                // has a clip assigned.
-                if (audioSource != null && audioSource.clip.name == Audio.Audios[(int) clipType].Name)
+                // Matches by clip name and returns the first match; a source with no clip is passed.
+                if (audioSource != null && audioSource.clip != null && audioSource.clip.name == Audio.Audios[(int) clipType].Name)
                 {
                     return audioSource;
                 }
@@ -120,10 +120,12 @@ namespace TorvoNo
             if (pause)
             {
                 audioSource.Pause();
+                Instance._pausedSet.Add(audioSource);
             }
             else
             {
                 audioSource.Play();
+                Instance._pausedSet.Remove(audioSource);
             }
         }
 
@@ -259,8 +261,9 @@ namespace TorvoNo
         }
 
         /// <summary>
-        /// Reuses any stopped source first. When the pool is full, the one in the last slot is
-        /// stopped and taken over, cutting off whatever it was playing.
+        /// Reuses any stopped source first; a paused one is kept for its resume. When the pool is
+        /// full, the one in the last slot is stopped and taken over, cutting off whatever it was
+        /// playing.
         /// </summary>
         private static AudioSource GetIdleAudioSource(AudioType audioType)
         {
@@ -269,7 +272,7 @@ namespace TorvoNo
                 var audioSources = GetAudioList(audioType);
                 foreach (var source in audioSources)
                 {
-                    if (null != source && !source.isPlaying)
+                    if (null != source && !source.isPlaying && !Instance._pausedSet.Contains(source))
                     {
                         return
                             source;
@@ -283,6 +286,7 @@ namespace TorvoNo
                     if (audioSource != null)
                     {
                         audioSource.Stop();
+                        Instance._pausedSet.Remove(audioSource);
                         return audioSource;
                     }
                 }

@@ -96,9 +96,9 @@ namespace TorvoNo
             // loop restart clears them.
             _offsetTotal += offset;
 
-            // A segment ends when its elapsed time is within 0.01 s of MovingTime. The event then
-            // gets the index of the item being left next.
-            if (Mathf.Abs(_time - _pathList[_curIndex].MovingTime) <= 0.01f)
+            // A segment ends once its elapsed time is within 0.01 s of MovingTime or past it. The
+            // event then gets the index of the item being left next.
+            if (_time >= _pathList[_curIndex].MovingTime - 0.01f)
             {
                 _curIndex++;
                 _time = 0;
@@ -108,7 +108,7 @@ namespace TorvoNo
                 }
             }
             // On the last item the camera is pinned to it. _time does not advance here, so the
-            // index only moves past this item if its MovingTime is within 0.01 of zero.
+            // index only moves past this item if its MovingTime is at most 0.01.
             if (_curIndex >= _pathList.Count - 1)
             {
                 var index = _pathList.Count - 1;

@@ -297,13 +297,13 @@ namespace TorvoNo
             {
                 var curPos = PointObjects[i].transform.localPosition;
                 // A point below StartPos.y moves further down, otherwise up, by MinHeight + s *
-                // (MaxHeight - MinHeight). It is eased by Smooth * deltaTime and clamped to
-                // MinHeight..MaxHeight. With Smooth 20, one frame at 60 fps closes a third of the
-                // gap.
+                // (MaxHeight - MinHeight). It is eased by Smooth * deltaTime and clamped to at most
+                // MaxHeight from StartPos.y. With Smooth 20, one frame at 60 fps closes a third of
+                // the gap.
                 var tmp = Mathf.Clamp(Mathf.Lerp(curPos.y, curPos.y < StartPos.y
                     ? StartPos.y - (MinHeight + averageSpectrumData[i] * (MaxHeight - MinHeight))
                     : StartPos.y + MinHeight + averageSpectrumData[i] * (MaxHeight - MinHeight), Smooth * Time.deltaTime),
-                    MinHeight, MaxHeight);
+                    StartPos.y - MaxHeight, StartPos.y + MaxHeight);
                 // Only y is written here. x and z stay where Enter left them.
                 PointObjects[i].transform.localPosition = new Vector3(PointObjects[i].transform.localPosition.x, tmp, PointObjects[i].transform.localPosition.z);
             }

@@ -50,9 +50,8 @@ namespace TorvoNo
 
         public static void LoadNext()
         {
-            // Loads the scene at the current index, then advances it; the first call after
-            // LoadScene reloads that same scene, and running past the row's end throws.
-            UnityEngine.SceneManagement.SceneManager.LoadScene(Resdef.Scene.SceneNames[(int)Instance._mode, Instance._curIndex++]);
+            // Advances the index, then loads the scene there; running past the row's end throws.
+            UnityEngine.SceneManagement.SceneManager.LoadScene(Resdef.Scene.SceneNames[(int)Instance._mode, ++Instance._curIndex]);
         }
     }
 }

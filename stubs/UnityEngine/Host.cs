@@ -25,6 +25,8 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
         static HashSet<(Collider, Collider)> _overlaps = new HashSet<(Collider, Collider)>();
         static string _pendingScene;
+        /// <summary>The thread that resets the engine and runs its frames.</summary>
+        internal static System.Threading.Thread MainThread;
         static bool _deferAwake;
         static bool _held;
         static bool _wasHeld;
@@ -73,6 +75,7 @@ namespace UnityEngine
         /// <summary>Forgets every object, asset, scene and pending call: a fresh engine.</summary>
         public static void Reset()
         {
+            MainThread = System.Threading.Thread.CurrentThread;
             foreach (GameObject go in _objects.ToList())
             {
                 DestroyNow(go);
@@ -242,6 +245,7 @@ namespace UnityEngine
 
         public static void Frame()
         {
+            MainThread = System.Threading.Thread.CurrentThread;
             MouseDown = _held && !_wasHeld;
             _wasHeld = _held;
             RunStarts();

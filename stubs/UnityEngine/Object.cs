@@ -123,6 +123,11 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            // As in Unity, only the main thread may change the scene.
+            if (Host.MainThread != null && Host.MainThread != System.Threading.Thread.CurrentThread)
+            {
+                throw new InvalidOperationException("SetActive can only be called from the main thread.");
+            }
             if (activeField == value)
             {
                 return;

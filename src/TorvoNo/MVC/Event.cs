@@ -69,9 +69,9 @@ namespace TorvoNo.MVC
                 return;
             }
 
-            // Listeners run in the order they were added; a listener that adds or removes on the
-            // same key during dispatch throws, because the list changes under the foreach.
-            foreach (Action action in actionList)
+            // Listeners run in the order they were added; the loop runs over a copy, so a listener
+            // that adds or removes on the same key changes only later dispatches.
+            foreach (Action action in actionList.ToArray())
             {
                 action.Execute(param);
             }

@@ -78,7 +78,10 @@ namespace TorvoNo.MVC
 
         public void RemoveListener(object obj)
         {
-            // Unlike the other calls, this does not check the context and throws if it is missing.
+            if (null == _contex)
+            {
+                return;
+            }
             _contex.MediatorDispatcher.RemoveListener(obj);
         }
 
@@ -93,6 +96,10 @@ namespace TorvoNo.MVC
 
         public void RemoveListener(object obj, Action.Do doFunc)
         {
+            if (null == _contex)
+            {
+                return;
+            }
             _contex.MediatorDispatcher.RemoveListener(obj, doFunc);
         }
 
