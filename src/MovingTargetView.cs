@@ -17,7 +17,7 @@ public class MovingTargetView : View
     public ParticleSystem ResumeParticle;
 
 
-    private float _speed = 1;
+    private float _speed = Utildef.WalkSpeed;
     private Parabolic _parabolic = new Parabolic();
 
     private bool _canResume = true;
@@ -93,7 +93,7 @@ public class MovingTargetView : View
     /// </summary>
     public void Fly(Transform target)
     {
-        _speed = 4;
+        _speed = Utildef.RunSpeed;
         _movingType = MovingType.Fly;
         _parabolic.SourcePoint = transform;
         _parabolic.TargetPoint = target;
@@ -164,19 +164,19 @@ public class MovingTargetView : View
 
     public void RunSlow()
     {
-        _speed = 2.5f;
+        _speed = Utildef.RunSlowSpeed;
         _movingType = MovingType.RunSlow;
     }
 
     public void Run()
     {
-        _speed = 4;
+        _speed = Utildef.RunSpeed;
         _movingType = MovingType.Run;
     }
 
     public void Walk()
     {
-        _speed = 1;
+        _speed = Utildef.WalkSpeed;
         _movingType = MovingType.Walk;
     }
 

@@ -96,7 +96,7 @@ public class PlayerView : View
         animator = GetComponent<Animator>();
         if (animator != null)
         {
-            animator.SetInteger("animation", 6);
+            animator.SetInteger("animation", (int)PlayerAniType.Walk);
             animator.SetTrigger("emo1");
         }
         var go = GameObject.FindWithTag("SceneObjects");
@@ -246,7 +246,7 @@ public class PlayerView : View
     public void RunSlow()
     {
         _playerState = PlayerState.RunSlow;
-        animator.SetInteger("animation", 31);
+        animator.SetInteger("animation", (int)PlayerAniType.RunSlow);
     }
 
     /// <summary>

@@ -22,7 +22,7 @@ namespace TorvoNo
         private Thread _thread;
         private float[] _samples;
         private float _totalTimes;
-        private float _wayBeginPointOffset = 1.0f;
+        private float _wayBeginPointOffset = Utildef.WayBeginPointXOffset;
         private float _minTimeSpan = 1.2f;
         private float _maxTimeSpan = 1.9f;
         private int _seriesNum = 3;

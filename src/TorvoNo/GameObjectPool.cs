@@ -57,9 +57,9 @@ namespace TorvoNo
                
             }
 
-            // -1 means no limit. An evicted object may still be in use in the scene and is
+            // Infinite means no limit. An evicted object may still be in use in the scene and is
             // destroyed anyway.
-            if (MaxAmout != -1 && _gameObjectList.Count >= MaxAmout)
+            if (MaxAmout != Resdef.Prefab.Infinite && _gameObjectList.Count >= MaxAmout)
             {
                 Object.Destroy(_gameObjectList[0]);
                 _gameObjectList.RemoveAt(0);
