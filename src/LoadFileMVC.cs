@@ -63,9 +63,9 @@ public class LoadFileView : View
 
     DirectoryInfo[] dirInfo;
     FileInfo[] fileInfo;
-    bool flag = LoadFile.GetFile(path, out dirInfo, out fileInfo);
+    bool loaded = LoadFile.GetFile(path, out dirInfo, out fileInfo);
     // On a failed read the old list stays and the path is not pushed.
-    if (!flag) {
+    if (!loaded) {
       return;
     }
 
@@ -81,15 +81,15 @@ public class LoadFileView : View
     _paths.Add(path);
     
     // Only the root listing has a single stacked path, so it gets no ".." entry.
-    bool flag2 = (1 == _paths.Count);
+    bool isRoot = (1 == _paths.Count);
     
     int index = 0;
     // up directory
-    if (!flag2)
+    if (!isRoot)
     {
-      GameObject go1 = PoolManager.GetInstance(Resdef.Prefab.Type.MenuItem, 
+      GameObject parentGo = PoolManager.GetInstance(Resdef.Prefab.Type.MenuItem, 
       ParentDirectoryRestart, null);
-      _menuItems.Add(go1);
+      _menuItems.Add(parentGo);
       index++;
     }
     

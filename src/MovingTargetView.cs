@@ -272,16 +272,16 @@ public class MovingTargetView : View
             }
             index = 0;
             TappingData preData = null;
-            foreach (var i in data.TappingDatas)
+            foreach (var tapping in data.TappingDatas)
             {
                 // The last tapping point never qualifies; with points at x 3, 8 and 12 and the
                 // target at x 5, the point at 8 passes, since 8-5 > 2 and 3 < 5.
-                if (i.Distance - pos.x > 2 && index < data.TappingDatas.Count - 1)
+                if (tapping.Distance - pos.x > 2 && index < data.TappingDatas.Count - 1)
                 {
                     {
                         if (null == preData || (null != preData && preData.Distance < pos.x))
                         {
-                            Debug.LogFormat("xxx distance:{0} posx:{1} lcoalx:{2}", i.Distance, pos.x,transform.localPosition.x);
+                            Debug.LogFormat("xxx distance:{0} posx:{1} lcoalx:{2}", tapping.Distance, pos.x,transform.localPosition.x);
                             CheckPlayerResume();
 
                             running = false;
@@ -289,7 +289,7 @@ public class MovingTargetView : View
                         }
                     }
                 }
-                preData = i;
+                preData = tapping;
                 index++;
             }
 

@@ -32,7 +32,7 @@ public class PlayerView : View
     /// Stored as target minus horse, so Moving subtracts it; raising its y by the mid-fly height
     /// lowers the horse and lowering it raises the horse.
     /// </summary>
-    Vector3 _runningPosOffset1 = new Vector3(-2.36f, 6.23f, -6.18f);
+    Vector3 _runningPosOffset = new Vector3(-2.36f, 6.23f, -6.18f);
 
     Quaternion _initRotation;
 
@@ -115,10 +115,10 @@ public class PlayerView : View
         }
         // The offset is measured once from the scene layout and reused every physics step, so the
         // horse keeps this exact distance behind the moving target until something shifts it.
-        _runningPosOffset1 = _gameSceneObjects.MovingTarget.transform.position - transform.position;
+        _runningPosOffset = _gameSceneObjects.MovingTarget.transform.position - transform.position;
         // The initial copy is the baseline the mid-fly code compares against to tell whether the
         // height offset has already been applied.
-        _runningPosOffsetInit = _runningPosOffset1;
+        _runningPosOffsetInit = _runningPosOffset;
         _initRotation = transform.rotation;
     }
 
@@ -304,9 +304,9 @@ public class PlayerView : View
     {
         transform.rotation = _initRotation;
         // Undoes a mid-fly lift still in effect so the horse resumes at its normal height.
-        if(_runningPosOffset1 != _runningPosOffsetInit)
+        if(_runningPosOffset != _runningPosOffsetInit)
         {
-            _runningPosOffset1 += _midflyHeight;
+            _runningPosOffset += _midflyHeight;
         }
         Run();
         StartMoving();
@@ -340,7 +340,7 @@ public class PlayerView : View
         {
             return;
         }
-        transform.position = _gameSceneObjects.MovingTarget.transform.position - _runningPosOffset1;
+        transform.position = _gameSceneObjects.MovingTarget.transform.position - _runningPosOffset;
     }
 
     /// <summary>
@@ -660,9 +660,9 @@ public class PlayerView : View
     {
         // Applies the lift only once: if the offset already differs from the baseline, it is left
         // alone. Following resumes unless the horse crashed during the lift.
-        if (_runningPosOffset1 == _runningPosOffsetInit)
+        if (_runningPosOffset == _runningPosOffsetInit)
         {
-            _runningPosOffset1 -= _midflyHeight;
+            _runningPosOffset -= _midflyHeight;
         }
         if (_playerState != PlayerState.Colide)
         {
@@ -690,9 +690,9 @@ public class PlayerView : View
     /// </summary>
     void OnTweenFinish()
     {
-        if (_runningPosOffset1 != _runningPosOffsetInit)
+        if (_runningPosOffset != _runningPosOffsetInit)
         {
-            _runningPosOffset1 += _midflyHeight;
+            _runningPosOffset += _midflyHeight;
         }
         if (_playerState != PlayerState.Colide)
         {
@@ -711,9 +711,9 @@ public class PlayerView : View
         transform.rotation = _initRotation;
         // A crash mid fly drops the lift right away, since following stops and no landing tween
         // runs.
-        if (_runningPosOffset1 != _runningPosOffsetInit)
+        if (_runningPosOffset != _runningPosOffsetInit)
         {
-            _runningPosOffset1 += _midflyHeight;
+            _runningPosOffset += _midflyHeight;
         }
     }
 

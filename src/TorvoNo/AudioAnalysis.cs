@@ -355,7 +355,7 @@ namespace TorvoNo
             float listenEnd = 0;
             
             int tappingDataCount = _tappingData.Count;
-            bool isFist = true;
+            bool isFirst = true;
             int startIndex = 0;
 
             float fifthListenTime = _totalTimes/ 5;
@@ -428,12 +428,12 @@ namespace TorvoNo
                         // segment had more than one tap, 1 to 3 more taps are skipped and never
                         // placed.
                         startIndex = i;
-                        runwayModel.RunwayType = isFist
+                        runwayModel.RunwayType = isFirst
                             ? RunwayType.Head
                             : (RunwayType) (new Random(Guid.NewGuid().GetHashCode()).Next(1, 4));
                         if (runwayModel.TappingDatas.Count>0)
                         {
-                            if (isFist)
+                            if (isFirst)
                             {
                                 runwayModel.Distance = endPoint;
                                 runwayModel.Size = runwayModel.TappingDatas[runwayModel.TappingDatas.Count - 1]
@@ -448,7 +448,7 @@ namespace TorvoNo
                             runwayModel.index = index++;
                             Runway.AddRunwayData(runwayModel);
                             nextIsEnd = false;
-                            isFist = false;
+                            isFirst = false;
                         }
 
                         if (runwayModel.TappingDatas.Count > 1)
@@ -466,12 +466,12 @@ namespace TorvoNo
                 if (nextIsEnd)
                 {
                     startIndex = tappingDataCount;
-                    runwayModel.RunwayType = isFist
+                    runwayModel.RunwayType = isFirst
                         ? RunwayType.Head
                         : (RunwayType) (new Random(Guid.NewGuid().GetHashCode()).Next(1, 4));
                     if (runwayModel.TappingDatas.Count> 0)
                     {
-                        if (isFist)
+                        if (isFirst)
                         {
                             runwayModel.Distance = endPoint;
                             runwayModel.Size = runwayModel.TappingDatas[runwayModel.TappingDatas.Count - 1]
@@ -486,7 +486,7 @@ namespace TorvoNo
                         runwayModel.index = index++;
                         Runway.AddRunwayData(runwayModel);
                     }
-                    isFist = false;
+                    isFirst = false;
                     nextIsEnd = false;
                 }
 

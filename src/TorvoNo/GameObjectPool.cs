@@ -21,7 +21,7 @@ namespace TorvoNo
 
         public int MaxAmout { get; set; }
 
-        public GameObject GetInstance(Restart restartFunc, object restartParam, IsNotActive isActiveFund, object isActiveParam)
+        public GameObject GetInstance(Restart restartFunc, object restartParam, IsNotActive isNotActiveFunc, object isNotActiveParam)
         {
             if (null == Prefab)
             {
@@ -33,7 +33,7 @@ namespace TorvoNo
                 bool isNotActive = false;
                 // A custom predicate can reclaim instances that are still active; otherwise only
                 // inactive ones are reused.
-                if (isActiveFund != null && isActiveFund(instance, isActiveParam))
+                if (isNotActiveFunc != null && isNotActiveFunc(instance, isNotActiveParam))
                 {
                     isNotActive = true;
                 }

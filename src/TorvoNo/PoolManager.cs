@@ -50,7 +50,7 @@ namespace TorvoNo
             Instance.LoadPrefabsResources();
         }
 
-        public static GameObject GetInstance(Resdef.Prefab.Type type, GameObjectPool.Restart restartFunc, object restartParam, GameObjectPool.IsNotActive isActiveFund, object isActiveParam)
+        public static GameObject GetInstance(Resdef.Prefab.Type type, GameObjectPool.Restart restartFunc, object restartParam, GameObjectPool.IsNotActive isNotActiveFunc, object isNotActiveParam)
         {
             GameObjectPool pool;
             // The enum value indexes the Prefabs table, so enum order must match the table.
@@ -61,10 +61,10 @@ namespace TorvoNo
                 return null;
             }
 
-            return pool.GetInstance(restartFunc, restartParam, isActiveFund, isActiveParam);
+            return pool.GetInstance(restartFunc, restartParam, isNotActiveFunc, isNotActiveParam);
         }
 
-        public static GameObject GetInstance(string name, GameObjectPool.Restart restartFunc, object restartParam, GameObjectPool.IsNotActive isActiveFund, object isActiveParam)
+        public static GameObject GetInstance(string name, GameObjectPool.Restart restartFunc, object restartParam, GameObjectPool.IsNotActive isNotActiveFunc, object isNotActiveParam)
         {
             GameObjectPool pool;
             if (!Instance._poolDict.TryGetValue(name, out pool))
@@ -73,7 +73,7 @@ namespace TorvoNo
                 return null;
             }
 
-            return pool.GetInstance(restartFunc, restartParam, isActiveFund, isActiveParam);
+            return pool.GetInstance(restartFunc, restartParam, isNotActiveFunc, isNotActiveParam);
         }
 
         public static GameObject GetInstance(Resdef.Prefab.Type type, GameObjectPool.Restart restartFunc, object restartParam)
