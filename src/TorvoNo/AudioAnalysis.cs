@@ -140,7 +140,7 @@ namespace TorvoNo
             long dataNum = _datas.Count;
             // Seconds represented by one envelope point. For example, a 180 s clip with 16000
             // points gives about 0.01125 s.
-            float timeForOneData = (float)_totalTimes / dataNum;
+            float timeForOneData = _totalTimes / dataNum;
             long numCount = 1;
             float max = 0;
             long indexMax = 0;

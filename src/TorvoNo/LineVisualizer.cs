@@ -155,7 +155,7 @@ namespace TorvoNo
             // Unity requires a power-of-two length from 64 to 8192 here. With 64 bins, at most 64
             // points can get data.
             var spectrumData = new float[64];
-            var averageSpectrumData = new float[pointCount];
+            float[] averageSpectrumData;
             _audio.GetSpectrumData(spectrumData, 0, FFTWindow.Rectangular);
             //20hz - equalsized - 8 channel - 64
             GetAvgSpectrumData(spectrumData, pointCount, out averageSpectrumData);
@@ -192,7 +192,7 @@ namespace TorvoNo
             // Integer division gives the bins per group. With 64 bins and 10 points it is 6, so
             // ten groups cover bins 0-59 and bins 60-63 are dropped once index reaches count.
             // count must be at least 1.
-            var segment = Mathf.FloorToInt((float)(length / count));
+            var segment = Mathf.FloorToInt(length / count);
             avgSpectrumData = new float[count];
             var sum = 0f;
             var tmpCount = 0;

@@ -371,7 +371,7 @@ namespace TorvoNo
             // 64 is the smallest length Unity accepts. More than 64 points makes
             // GetAvgSpectrumData return null.
             var spectrumData = new float[64];
-            var averageSpectrumData = new float[pointCount];
+            float[] averageSpectrumData;
             _audio.GetSpectrumData(spectrumData, 0, FFTWindow.Rectangular);
             //20hz - equalsized - 8 channel - 64
             GetAvgSpectrumData(spectrumData, pointCount, out averageSpectrumData);
@@ -407,7 +407,7 @@ namespace TorvoNo
 
             // With 64 bins and 8 points this gives groups of 8 covering every bin. With 10 points
             // it gives groups of 6 and drops bins 60-63.
-            var segment = Mathf.FloorToInt((float)(length / count));
+            var segment = Mathf.FloorToInt(length / count);
             avgSpectrumData = new float[count];
             var sum = 0f;
             var tmpCount = 0;
