@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 7 to 11: the Game scene from the example's builders, on a course made here.</summary>
+    /// <summary>The Game scene from the example's builders, on a course made here.</summary>
     public class GameTests
     {
         GameObject _target;

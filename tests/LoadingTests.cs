@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Job 6 and the rules the Loading jobs rest on: the analysis, the runway model, LoadFile.</summary>
+    /// <summary>The Loading scene and the rules it rests on: the analysis, the runway model, LoadFile.</summary>
     public class LoadingTests
     {
         [Fact]

@@ -10,7 +10,7 @@ using ClipType = TorvoNo.Resdef.Audio.ClipType;
 
 namespace Tests
 {
-    /// <summary>Jobs 12 to 16: the parts a scene designer puts on objects, driven as Unity drives them.</summary>
+    /// <summary>The parts a scene designer puts on objects, driven as Unity drives them.</summary>
     public class PartsTests
     {
         public PartsTests()

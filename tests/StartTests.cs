@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 1 to 4: the Start scene as the player drives it.</summary>
+    /// <summary>The Start scene as the player drives it.</summary>
     public class StartTests : IDisposable
     {
         readonly string _folder;
